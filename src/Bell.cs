@@ -35,6 +35,7 @@ public class Bell
         this.anim = anim;
         this.Position = pos;
         this.Sound = sound;
+        this.OrginalMaterial = orginalMat;
     }
 
     public void Ring()

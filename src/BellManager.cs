@@ -142,7 +142,7 @@ public class BellManager : Singleton<BellManager>
 
             // The round bonus is paid only if no wrong bell was rung during the round. A round
             // with errors pays only the bell points and clears the error flag.
-            if (BellOrder.Count < 10 && NoError)
+            if (BellOrder.Count <= 10 && NoError)
             {
                 AddScore(procentalDiff, MaxPointsPerBell, false);
                 AddScore(0, MaxPointsPerRound, true);                
