@@ -56,7 +56,7 @@ namespace UnityEngine
                     Send(b, "Start");
                 }
             }
-            foreach (var b in Behaviours().ToList()) Send(b, "Update");
+            foreach (var b in Behaviours()) Send(b, "Update");
             foreach (var r in routines.Where(r => !r.endOfFrame && r.wakeFrame <= frame && r.wakeTime <= time).ToList()) Step(r);
             foreach (var r in routines.Where(r => r.endOfFrame).ToList()) Step(r);
             if (nextScene != null) Load();
@@ -97,8 +97,7 @@ namespace UnityEngine
             Step(r);
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<MonoBehaviour>();
+        static MonoBehaviour[] Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
 
         static void Send(MonoBehaviour b, string message) =>
             b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)
