@@ -82,10 +82,15 @@ public class BellManager : Singleton<BellManager>
     public void CheckIfRightBell(int ID)
     {
         Debug.Log("Bell: " + ID);
-        // Only the round whose sequence holds 10 bells gets the larger completion bonus.
+        // Only the round whose sequence holds 10 bells gets the larger completion bonus; the speed
+        // round sets its own below.
         if (BellOrder.Count == 10)
         {
             MaxPointsPerRound = 80;
+        }
+        else
+        {
+            MaxPointsPerRound = 30;
         }
 
         if (lastBellRingTime == DateTime.MinValue)
@@ -146,7 +151,7 @@ public class BellManager : Singleton<BellManager>
             {
                 AddScore(procentalDiff, MaxPointsPerBell, false);
                 AddScore(0, MaxPointsPerRound, true);                
-            }else if (BellOrder.Count + 1 <= 10 && !NoError)
+            }else if (BellOrder.Count <= 10 && !NoError)
             {
                 NoError = true;
                 AddScore(procentalDiff, MaxPointsPerBell, false);

@@ -110,7 +110,7 @@ public class PlayerResponseController : MonoBehaviour {
         if (NextBell.color != Color.clear && lerp)
         {
             NextBell.color = Color.Lerp(NextBell.color, Color.clear, FadeOutSpeedNextClock * (Time.deltaTime + NextBell.color.a <= 150 ? 0.1f : 0));
-            if(NextBell.color.a <= 5)
+            if(NextBell.color.a <= 5 / 255f)
             {
                 NextBell.color = Color.clear;
                 lerp = false;

@@ -178,6 +178,11 @@ public class GameTests
         Engine.Frame(0.1f);
         Ring(bells.BellOrder[0]);
         Assert.Equal(2, Sounds());
+        // The notice fades out over several frames once the wait is over.
+        Engine.Frame(0.02f);
+        Assert.NotEqual(Color.clear, Find<Text>("NextBell").color);
+        for (int i = 0; i < 100; i++) Engine.Frame(0.02f);
+        Assert.Equal(Color.clear, Find<Text>("NextBell").color);
     }
 
     [Fact]
@@ -233,17 +238,29 @@ public class GameTests
         var before = Shown();
         PlayRound(bells);
         Assert.Equal(before + 8 * 10 + 50, Shown(), 2);
+
+        // The next round pays the usual bonus again.
+        double bonus = 0;
+        Singleton<ScoreController>.Instance.OnScorePoints += (amount, total, last) => { if (last) bonus = amount; };
+        PlayRound(bells);
+        Assert.Equal(30, bonus);
     }
 
     [Fact]
     public void TenBellRoundPaysItsBonusAndTheElevenBellRoundEndsTheGame()
     {
-        var bells = StartGame();
-        for (int round = 1; round <= 9; round++) PlayRound(bells);
-        foreach (var id in bells.BellOrder.Take(9)) Ring(id);
-        var before = Shown();
-        Ring(bells.BellOrder[9]);
-        Assert.InRange(Shown() - before, 80, 90);
+        // With a wrong bell rung first, the round still pays its last bell, without the bonus.
+        BellManager bells = null;
+        foreach (var error in new[] { true, false })
+        {
+            bells = StartGame();
+            for (int round = 1; round <= 9; round++) PlayRound(bells);
+            if (error) Ring((bells.BellOrder[0] + 1) % 4);
+            foreach (var id in bells.BellOrder.Take(9)) Ring(id);
+            var before = Shown();
+            Ring(bells.BellOrder[9]);
+            Assert.InRange(Shown() - before, error ? 0.01 : 80, error ? 10 : 90);
+        }
 
         Engine.Frame(3.5f);
         PlayRound(bells);
