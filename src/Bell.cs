@@ -29,9 +29,9 @@ public class Bell
     private Animation anim;
     
     
-    public Bell(int Iid, Vector3 pos, AudioClip sound, Material orginalMat, Animation anim)
+    public Bell(int id, Vector3 pos, AudioClip sound, Material orginalMat, Animation anim)
     {
-        this.ID = Iid;
+        this.ID = id;
         this.anim = anim;
         this.Position = pos;
         this.Sound = sound;

@@ -135,8 +135,7 @@ public class BellManager : Singleton<BellManager>
             //Speed Bonus
             if (mode == RoundMode.SPEED)
             {   
-                var x = DateTime.Now - speedDate;
-                if (x.TotalSeconds <= 5) {  MaxPointsPerRound = 50; }
+                if ((DateTime.Now - speedDate).TotalSeconds <= 5) {  MaxPointsPerRound = 50; }
                 else { MaxPointsPerRound = 0; }
             }
             

@@ -12,16 +12,16 @@ public class triggerAnimation : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        Singleton<BellManager>.Instance.OnRightBellRing +=new RightBellRing(Instance_OnRightBellRing);
+        Singleton<BellManager>.Instance.OnRightBellRing +=new RightBellRing(Instance_OnBellRing);
         // Wrong bells use the same handler, so any bell that is rung plays its animation.
-        Singleton<BellManager>.Instance.OnWrongBellRing += new WrongBellRing(Instance_OnRightBellRing);
+        Singleton<BellManager>.Instance.OnWrongBellRing += new WrongBellRing(Instance_OnBellRing);
 
     }
 
     /// <summary>
     /// Trigger names are mapped by bell id: 0 left, 1 big, 2 far, 3 small.
     /// </summary>
-    private void Instance_OnRightBellRing(int ID)
+    private void Instance_OnBellRing(int ID)
     {
         //Big Bell
         if(ID == 1)
